@@ -76,5 +76,17 @@ namespace TalviNix {
         }
         
         private static ThisRibbonCollection _ThisRibbonCollection;
+
+        private static TalviNix.ThisAddIn _ThisAddIn;
+
+        private static Microsoft.Office.Tools.Word.ApplicationFactory _factory;
+    }
+
+    internal sealed partial class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
+    {
+        internal ThisRibbonCollection(Microsoft.Office.Tools.Ribbon.RibbonFactory factory)
+            : base(factory)
+        {
+        }
     }
 }

@@ -625,6 +625,25 @@ namespace TalviNix
         public static void modifyTravaText()
         { }
 
+        private void ThisAddIn_Startup(object sender, System.EventArgs e)
+        {
+            // "16.0" gives 16.
+            applicationVersion = int.Parse(Application.Version.Split('.')[0]);
+            InitDocument();
+            BuildTravaFontList();
+            BuildThemeList();
+            BuildColorList();
+            BuildParagraphAlignmentList();
+            BuildParagraphStyleList();
+            BuildWrapImageTextList();
+            setColor();
+            setColor2010();
+            Application.DocumentOpen += new Word.ApplicationEvents4_DocumentOpenEventHandler(Application_DocumentOpenEvent);
+            Application.WindowSelectionChange += new Word.ApplicationEvents4_WindowSelectionChangeEventHandler(Application_WindowSelectionChangeEvent);
+            Application.DocumentChange += new Word.ApplicationEvents4_DocumentChangeEventHandler(Application_DocumentChangeEvent);
+            startWebSocketClient();
+        }
+
         private void ThisAddIn_Shutdown(object sender, System.EventArgs e)
         {
         }

@@ -8,6 +8,14 @@ namespace TalviNix
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
+        internal Microsoft.Office.Interop.Word.Application Application;
+
+        private object missing;
+
+        internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
+
+        internal Microsoft.Office.Tools.SmartTagCollection VstoSmartTags;
+
         [DebuggerNonUserCode]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public ThisAddIn(Microsoft.Office.Tools.Word.ApplicationFactory factory, System.IServiceProvider serviceProvider)

@@ -14,10 +14,145 @@ using System.Windows.Forms;
 
 namespace TalviNix
 {
-    [Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObject(0)]
     [System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name = "FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.AddInBase
     {
+        /// <summary>
+        /// Word's built-in table styles from Word 2013 on, by their English names: a row for each
+        /// style family, the family's own style in column 0 and its accents 1 to 6 after it.
+        /// </summary>
+        public static List<List<string>> allColor = new List<List<string>>
+        {
+            new List<string> { "Table Grid", "Table Grid Light", "Plain Table 1", "Plain Table 2", "Plain Table 3", "Plain Table 4", "Plain Table 5" },
+            styleFamily("Grid Table 1 Light"),
+            styleFamily("Grid Table 2"),
+            styleFamily("Grid Table 3"),
+            styleFamily("Grid Table 4"),
+            styleFamily("Grid Table 5 Dark"),
+            styleFamily("Grid Table 6 Colorful"),
+            styleFamily("Grid Table 7 Colorful"),
+            styleFamily("List Table 1 Light"),
+            styleFamily("List Table 2"),
+            styleFamily("List Table 3"),
+            styleFamily("List Table 4"),
+            styleFamily("List Table 5 Dark"),
+            styleFamily("List Table 6 Colorful"),
+            styleFamily("List Table 7 Colorful")
+        };
+
+        /// <summary>
+        /// Word 2010's built-in table styles, laid out as allColor; row 0 holds only "Table Grid".
+        /// </summary>
+        public static List<List<string>> allColor2010 = new List<List<string>>
+        {
+            new List<string> { "Table Grid" },
+            styleFamily("Light Shading"),
+            styleFamily("Light List"),
+            styleFamily("Light Grid"),
+            styleFamily("Medium Shading 1"),
+            styleFamily("Medium Shading 2"),
+            styleFamily("Medium List 1"),
+            styleFamily("Medium List 2"),
+            styleFamily("Medium Grid 1"),
+            styleFamily("Medium Grid 2"),
+            styleFamily("Medium Grid 3"),
+            styleFamily("Dark List"),
+            styleFamily("Colorful Shading"),
+            styleFamily("Colorful List"),
+            styleFamily("Colorful Grid")
+        };
+
+        // Word's names in the other interface languages are not at hand: each of these tables holds
+        // the English one, as setColor's default case does.
+        public static List<List<string>> allColorFr = allColor;
+        public static List<List<string>> allColorGerman = allColor;
+        public static List<List<string>> allColorSpanish = allColor;
+        public static List<List<string>> allColorItalian = allColor;
+        public static List<List<string>> allColorNorwegian = allColor;
+        public static List<List<string>> allColorSwedish = allColor;
+        public static List<List<string>> allColorPortugesebrazil = allColor;
+        public static List<List<string>> allColorKorean = allColor;
+        public static List<List<string>> allColorPolish = allColor;
+        public static List<List<string>> allColorRussian = allColor;
+        public static List<List<string>> allColorGreek = allColor;
+        public static List<List<string>> allColorFinnish = allColor;
+        public static List<List<string>> allColorPortuguese = allColor;
+        public static List<List<string>> allColorDanish = allColor;
+        public static List<List<string>> allColorDutch = allColor;
+        public static List<List<string>> allColorJapanese = allColor;
+        public static List<List<string>> allColorSimplifiedChinese = allColor;
+        public static List<List<string>> allColorTraditionalChinese = allColor;
+        public static List<List<string>> allColor2010French = allColor2010;
+        public static List<List<string>> allColor2010German = allColor2010;
+        public static List<List<string>> allColor2010Spanish = allColor2010;
+        public static List<List<string>> allColor2010Italian = allColor2010;
+        public static List<List<string>> allColor2010Norwegian = allColor2010;
+        public static List<List<string>> allColor2010Swedish = allColor2010;
+        public static List<List<string>> allColor2010PortugeseBrazil = allColor2010;
+        public static List<List<string>> allColor2010Korean = allColor2010;
+        public static List<List<string>> allColor2010Polish = allColor2010;
+        public static List<List<string>> allColor2010Russian = allColor2010;
+        public static List<List<string>> allColor2010Greek = allColor2010;
+        public static List<List<string>> allColor2010Finnish = allColor2010;
+        public static List<List<string>> allColor2010Portugese = allColor2010;
+        public static List<List<string>> allColor2010Danish = allColor2010;
+        public static List<List<string>> allColor2010Dutch = allColor2010;
+        public static List<List<string>> allColor2010Japanese = allColor2010;
+        public static List<List<string>> allColor2010SimplifiedChinese = allColor2010;
+        public static List<List<string>> allColor2010TraditionalChinese = allColor2010;
+
+        public static List<List<string>> allColorList;
+        public static string[,] colorList = new string[15, 7];
+        public static string[,] colorList2010 = new string[15, 7];
+
+        // Each family's styles, rows 1 to 14 of allColor.
+        public static List<string> travaTableGridTable1LightList = allColor[1];
+        public static List<string> travaTableGridTable2List = allColor[2];
+        public static List<string> travaTableGridTable3List = allColor[3];
+        public static List<string> travaTableGridTable4List = allColor[4];
+        public static List<string> travaTableGridTable5DarkList = allColor[5];
+        public static List<string> travaTableGridTable6ColorfulList = allColor[6];
+        public static List<string> travaTableGridTable7ColorfulList = allColor[7];
+        public static List<string> travaTableListTable1LightList = allColor[8];
+        public static List<string> travaTableListTable2List = allColor[9];
+        public static List<string> travaTableListTable3List = allColor[10];
+        public static List<string> travaTableListTable4List = allColor[11];
+        public static List<string> travaTableListTable5DarkList = allColor[12];
+        public static List<string> travaTableListTable6ColorfulList = allColor[13];
+        public static List<string> travaTableListTable7ColorfulList = allColor[14];
+        public static string lastParentTableLayout;
+        public static string lastChildTableLayout;
+        public static bool start_flag = true;
+        public static bool style_flag = true;
+
+        public static List<string> travaFontList = new List<string>();
+        public static List<string> travaThemeList = new List<string>();
+        public static List<string> travaThemeColorList = new List<string>();
+        public static List<float> travaFontSizeList = new List<float> { 8, 9, 10, 10.5f, 11, 12, 14, 16, 18, 20, 22, 24, 26, 28, 36, 48, 72 };
+        // Starts at 11 pt, the size of Word's Normal style.
+        public static int lastThemeFontSizeIndex = 4;
+        public static List<WdWrapType> wrapImageTextList = new List<WdWrapType>();
+        public static List<WdParagraphAlignment> paragraphAlignmentList = new List<WdParagraphAlignment>();
+        public static List<WdBuiltinStyle> paragraphStyleList = new List<WdBuiltinStyle>();
+        public static WdParagraphAlignment lastParagraphAlignment;
+
+        public static string lastTheme;
+        public static string lastThemeFont;
+        public static string lastThemeColor;
+        public static int lastColor;
+        public static object lastSelectedShape;
+        public static object lastSelectedObject;
+        // The companion app's id for this add-in, sent with every message.
+        public static string sessionId;
+        public static string lastcontext;
+        // Word's major version; 14 is Word 2010.
+        public static int applicationVersion;
+
+        private static List<string> styleFamily(string name)
+        {
+            return new List<string> { name, name + " - Accent 1", name + " - Accent 2", name + " - Accent 3", name + " - Accent 4", name + " - Accent 5", name + " - Accent 6" };
+        }
+
         public static void setColor()
         {
             int row = 0;
