@@ -65,6 +65,11 @@ namespace TalviNix.Tests
             get { return Document.ActiveWindow.Selection; }
         }
 
+        public static void SelectTable()
+        {
+            Selection.SetRange(Table.Range.Start, Table.Range.End);
+        }
+
         public static string TableStyle
         {
             get { return ((Word.Style)Table.Style).NameLocal; }
@@ -87,11 +92,11 @@ namespace TalviNix.Tests
             server.WebSocketServices["/"].Sessions.Broadcast(message.ToString());
         }
 
-        /// <summary>Forgets what the add-in has sent so far.</summary>
+        /// <summary>Forgets what the add-in has sent so far, up to a mark that it sends now.</summary>
         public static void Clear()
         {
-            JObject ignored;
-            while (Companion.Received.TryTake(out ignored))
+            MyWebSocket.toolChange("mark");
+            while ((string)Next()["tool"] != "mark")
             {
             }
         }
