@@ -141,9 +141,10 @@ namespace TalviNix.Tests
         public void Rotate_turns_rotate_and_grow_the_selected_picture()
         {
             AddIn.Selection.SetRange(AddIn.Picture.Range.Start, AddIn.Picture.Range.End);
-            float rotation = AddIn.Picture.Rotation, width = AddIn.Picture.Width;
+            float rotation = AddIn.Picture.Rotation, width = AddIn.Picture.Width, height = AddIn.Picture.Height;
             AddIn.Turn("image", "rotate", 1);
-            AddIn.WaitFor(() => AddIn.Picture.Rotation == (rotation + 100) % 360);
+            AddIn.WaitFor(() => Math.Abs(AddIn.Picture.Height - height * 1.1f) < 0.001);
+            Assert.Equal((rotation + 100) % 360, AddIn.Picture.Rotation);
             Assert.Equal(width * 1.1f, AddIn.Picture.Width, 3);
         }
 
@@ -151,15 +152,15 @@ namespace TalviNix.Tests
         public void Save_and_paste_keys_save_the_document_and_paste_plain_text()
         {
             AddIn.Key("save");
-            AddIn.WaitFor(() => File.Exists(AddIn.Document.FullName));
-            Assert.StartsWith("Dial test\n", File.ReadAllText(AddIn.Document.FullName));
+            AddIn.WaitFor(() => File.Exists(AddIn.Document.FullName) && File.ReadAllText(AddIn.Document.FullName).StartsWith("Dial test\n"));
 
             AddIn.Selection.SetRange(0, 4);
             AddIn.Selection.Range.Font.Name = "Georgia";
             AddIn.Selection.SetRange(4, 4);
             AddIn.Application.Clipboard = " pasted";
             AddIn.Key("paste");
-            AddIn.WaitFor(() => AddIn.Document.Range().Text.StartsWith("Dial pasted test"));
+            AddIn.WaitFor(() => AddIn.Selection.Start == 11);
+            Assert.StartsWith("Dial pasted test", AddIn.Document.Range().Text);
             AddIn.Selection.SetRange(4, 11);
             Assert.Equal("Georgia", AddIn.Selection.Range.Font.Name);
         }
