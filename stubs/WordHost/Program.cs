@@ -136,7 +136,6 @@ namespace WordHost
         private static void Show(Document document)
         {
             Microsoft.Office.Interop.Word.Font font = document.Range().Font;
-            Shape picture = document.Shapes[1];
             Console.WriteLine("document:   " + document.FullName + (File.Exists(document.FullName) ? " (saved)" : " (not saved)"));
             Console.WriteLine("text:       " + document.Range().Text.Replace("\r", " / ").Replace(Document.CellEnd, '|'));
             Console.WriteLine("font:       " + (font.Name == "" ? "(mixed)" : font.Name) + ", " + (font.Size == Microsoft.Office.Interop.Word.Font.Undefined ? "(mixed)" : font.Size + " pt"));
@@ -144,7 +143,8 @@ namespace WordHost
             Console.WriteLine("colours:    " + Path.GetFileName(document.DocumentTheme.ThemeColorScheme.LoadedFrom?.Replace('\\', '/')));
             Console.WriteLine("zoom:       " + document.ActiveWindow.View.Zoom.Percentage + "%");
             Console.WriteLine("table:      " + ((Style)document.Tables[1].Style).NameLocal);
-            Console.WriteLine("picture:    rotated " + picture.Rotation + " degrees, " + picture.Width + " x " + picture.Height);
+            if (document.Shapes.Count > 0)
+                Console.WriteLine("picture:    rotated " + document.Shapes[1].Rotation + " degrees, " + document.Shapes[1].Width + " x " + document.Shapes[1].Height);
         }
     }
 }
