@@ -120,6 +120,7 @@ namespace TalviNix
         public static List<string> travaTableListTable5DarkList = allColor[12];
         public static List<string> travaTableListTable6ColorfulList = allColor[13];
         public static List<string> travaTableListTable7ColorfulList = allColor[14];
+
         public static string lastParentTableLayout;
         public static string lastChildTableLayout;
         public static bool start_flag = true;
