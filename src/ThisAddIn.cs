@@ -378,7 +378,7 @@ namespace TalviNix
             {
                 for (int j = 0; j < 7; j++)
                 {
-                    if (colorList[i, j] != null && string.Equals(col, colorList2010[i, j], StringComparison.OrdinalIgnoreCase))
+                    if (colorList2010[i, j] != null && string.Equals(col, colorList2010[i, j], StringComparison.OrdinalIgnoreCase))
                     {
                         row = i;
                         column = j;

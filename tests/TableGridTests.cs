@@ -8,10 +8,21 @@ namespace TalviNix.Tests
         [Fact]
         public void getCurrent_finds_a_name_in_any_case_and_falls_back_to_row_14_column_0()
         {
+            AddIn.SelectTable();
             Assert.Equal(Tuple.Create(3, 2), ThisAddIn.getCurrent("grid table 3 - accent 2"));
             Assert.Equal(Tuple.Create(14, 0), ThisAddIn.getCurrent("No Such Style"));
             Assert.Equal(Tuple.Create(11, 6), ThisAddIn.getCurrent2010("Dark List - Accent 6"));
             Assert.Equal(Tuple.Create(14, 0), ThisAddIn.getCurrent2010("Grid Table 3"));
+            string[,] filled = ThisAddIn.colorList;
+            ThisAddIn.colorList = new string[15, 7];
+            try
+            {
+                Assert.Equal(Tuple.Create(11, 6), ThisAddIn.getCurrent2010("Dark List - Accent 6"));
+            }
+            finally
+            {
+                ThisAddIn.colorList = filled;
+            }
         }
 
         [Fact]
