@@ -6,8 +6,6 @@ using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
 
-using Microsoft.Office.Interop.Word;
-
 using Newtonsoft.Json;
 using System.Windows.Forms;
 
