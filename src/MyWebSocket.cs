@@ -179,7 +179,7 @@ namespace TalviNix
                         ThisAddIn.UpdateChildTableLayout(option, delta);
                     break;
                 case "text fontsize":
-                    ThisAddIn.chageFontSizeInSelectionByDelta(delta);
+                    ThisAddIn.changeFontSizeInSelectionByDelta(delta);
                     break;
                 case "image rotate":
                     ThisAddIn.RotateSelectedShape(delta);

@@ -409,7 +409,7 @@ namespace TalviNix
         /// Hooks SelectionChange on the VSTO wrapper of the active document, which fires on content
         /// edits as well as selection moves.
         /// </summary>
-        private void DocumentSelectionChange1()
+        private void AttachDocumentSelectionChange()
         {
             //returns the Document object, extended by Microsoft Visual Studio Tools for Office
             Microsoft.Office.Tools.Word.Document sDocument = Globals.Factory.GetVstoObject(this.Application.ActiveDocument);
@@ -456,7 +456,7 @@ namespace TalviNix
             }
             catch (Exception e)
             {
-                string exceptionJ = e.Message;
+                string message = e.Message;
 
             }
         }
@@ -525,7 +525,7 @@ namespace TalviNix
                             }
                             catch (Exception e)
                             {
-                                string exceptionJ = e.Message;
+                                string message = e.Message;
                             }
                             break;
 
@@ -557,7 +557,7 @@ namespace TalviNix
                             }
                             catch (Exception e)
                             {
-                                string exceptionJ = e.Message;
+                                string message = e.Message;
                             }
 
                             break;
@@ -589,7 +589,7 @@ namespace TalviNix
             }
             catch (Exception e)
             {
-                string exceptionJ = e.Message;
+                string message = e.Message;
             }
         }
 

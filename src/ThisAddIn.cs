@@ -398,7 +398,7 @@ namespace TalviNix
         /// Picks the child style list that belongs to the current parent table layout and steps
         /// through it with the dial.
         /// </summary>
-        public static void UpdateChildTableLayoutCommented(string currentToolOption, int ratchetDelta)
+        public static void UpdateChildTableLayoutByParent(string currentToolOption, int ratchetDelta)
         {
             List<string> childTableLayoutList = new List<string>();
             // Any parent layout name not listed here is replaced by "Grid Table 1 Light", so later
@@ -1019,7 +1019,7 @@ namespace TalviNix
         /// Font Size
         /// </summary>
         /// <param name="delta"></param>
-        public static void chageFontSizeInSelectionByDelta(int delta)
+        public static void changeFontSizeInSelectionByDelta(int delta)
         {
             try
             {
@@ -1085,17 +1085,17 @@ namespace TalviNix
                     // Zoom moves by ratchet_delta percentage points per call and is clamped to
                     // Word's 10 to 500 percent range. Worked example: 100 percent with delta +3
                     // becomes 103; 12 percent with delta -5 becomes 10.
-                    int w_index = zoomLevel + ratchet_delta;
-                    if (w_index < 10)
+                    int newZoomLevel = zoomLevel + ratchet_delta;
+                    if (newZoomLevel < 10)
                     {
-                        w_index = 10;
+                        newZoomLevel = 10;
                     }
-                    if (500 < w_index)
+                    if (500 < newZoomLevel)
                     {
-                        w_index = 500;
+                        newZoomLevel = 500;
                     }
 
-                    activeWindow.View.Zoom.Percentage = w_index;
+                    activeWindow.View.Zoom.Percentage = newZoomLevel;
                     // Forces Word to repaint so the new zoom shows at once.
                     app.ScreenRefresh();
                     // An empty tool option name suppresses the report, so callers can change zoom
