@@ -52,7 +52,7 @@ namespace TalviNix
                 {
                     // C# keeps the sign of the left operand in %, so -1 % 15 is -1 and adding 15
                     // gives 14. A single tick moves x by at most one, so x is never below -1 here.
-                    x = (x = x % 15) + 15;
+                    x = x % 15 + 15;
                 }
 
                 String newColorId = colorList[x, y];
@@ -250,7 +250,7 @@ namespace TalviNix
 
                 if (x < 0)
                 {
-                    x = (x = x % 15) + 15;
+                    x = x % 15 + 15;
                 }
 
                 String newColorId2 = colorList2010[x, y];
@@ -304,7 +304,7 @@ namespace TalviNix
                     System.Diagnostics.Trace.TraceInformation("yval = " + y);
                     // Same wrap as the column case but over 7 rows: -1 % 7 is -1, plus 7 gives row
                     // 6.
-                    y = (y = y % 7) + 7;
+                    y = y % 7 + 7;
                 }
                 System.Diagnostics.Trace.TraceInformation("x , y " + x + " " + y);
                 String newColorId = colorList[x, y];
@@ -382,7 +382,7 @@ namespace TalviNix
                 if (y < 0)
                 {
                     System.Diagnostics.Trace.TraceInformation("yval = " + y);
-                    y = (y = y % 7) + 7;
+                    y = y % 7 + 7;
                 }
                 System.Diagnostics.Trace.TraceInformation("x , y " + x + " " + y);
                 String newColorId2 = colorList2010[x, y];
