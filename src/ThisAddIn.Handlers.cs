@@ -8,9 +8,9 @@ namespace TalviNix
     public partial class ThisAddIn
     {
         /// <summary>
-        /// Turning the dial moves the table's style one column across the preset grid and keeps the
-        /// row. The companion app always receives "0" afterwards, even when the style change
-        /// throws.
+        /// Turning the dial moves the table's style one row (style family) down or up the preset grid
+        /// and keeps the column (accent). The companion app always receives "0" afterwards, even when
+        /// the style change throws.
         /// </summary>
         public static void UpdateGroupedTableLayout(string currentToolOption, int ratchetDelta)
         {
@@ -43,7 +43,7 @@ namespace TalviNix
                 {
                     x = x - 1;
                 }
-                // Columns run 0 to 14 in colorList and wrap: stepping forward from 14 gives 15 %
+                // Rows run 0 to 14 in colorList and wrap: stepping forward from 14 gives 15 %
                 // 15 = 0.
                 if (x > 14)
                     x = x % 15;
@@ -70,7 +70,7 @@ namespace TalviNix
             MyWebSocket.ReportToolOptionDataValueChange("table", currentToolOption, "0");
         }
         /// <summary>
-        /// Same column stepping on the 2010 preset grid, with hand-written wraps for edge cells.
+        /// Same row stepping on the 2010 preset grid, with hand-written wraps for edge cells.
         /// </summary>
         public static void UpdateGroupedTableLayout2010(string currentToolOption, int ratchetDelta)
         {
@@ -105,8 +105,8 @@ namespace TalviNix
                         return;
 
                     }
-                    // Forward wrap for rows 1 to 6 lands on column 1, not 0, so column 0 stays out
-                    // of the cycle for those rows. Each of these branches returns before the
+                    // Forward wrap for columns 1 to 6 lands on row 1, not 0, so row 0 stays out of
+                    // the cycle for those columns. Each of these branches returns before the
                     // report at the end of the method.
                     if (x == 14 && y == 1)
                     {
@@ -164,7 +164,7 @@ namespace TalviNix
                 }
                 else
                 {
-                    // From (0,0) a backward tick goes to column 14 of row 0.
+                    // From (0,0) a backward tick goes to row 14 of column 0.
                     if (x == 0 && y == 0)
                     {
                         x = 14;
@@ -174,8 +174,8 @@ namespace TalviNix
                         return;
 
                     }
-                    // Backward wrap for rows 1 to 6 goes from column 1 to column 14, mirroring the
-                    // forward wrap that skips column 0.
+                    // Backward wrap for columns 1 to 6 goes from row 1 to row 14, mirroring the
+                    // forward wrap that skips row 0.
                     if (x == 1 && y == 1)
                     {
                         x = 14;
@@ -236,7 +236,7 @@ namespace TalviNix
 
 
                 // Only cells that no special case above caught get here. They take the plain
-                // 15-column wrap.
+                // 15-row wrap.
                 if (ratchetDelta > 0)
                 {
                     x = x + 1;
@@ -268,8 +268,8 @@ namespace TalviNix
             MyWebSocket.ReportToolOptionDataValueChange("table", currentToolOption, "0");
         }
         /// <summary>
-        /// Turning the dial moves the table's style one row down or up the preset grid and keeps
-        /// the column.
+        /// Turning the dial moves the table's style one column (accent) across the preset grid and
+        /// keeps the row.
         /// </summary>
         public static void UpdateChildTableLayout(string currentToolOption, int ratchetDelta)
         {
@@ -295,15 +295,15 @@ namespace TalviNix
                 {
                     y = y - 1;
                 }
-                // Rows run 0 to 6 and wrap: stepping forward from 6 gives 7 % 7 = 0.
+                // Columns run 0 to 6 and wrap: stepping forward from 6 gives 7 % 7 = 0.
                 if (y > 6)
                     y = y % 7;
 
                 if (y < 0)
                 {
                     System.Diagnostics.Trace.TraceInformation("yval = " + y);
-                    // Same wrap as the column case but over 7 rows: -1 % 7 is -1, plus 7 gives row
-                    // 6.
+                    // Same wrap as the row case but over 7 columns: -1 % 7 is -1, plus 7 gives
+                    // column 6.
                     y = y % 7 + 7;
                 }
                 System.Diagnostics.Trace.TraceInformation("x , y " + x + " " + y);
@@ -321,7 +321,7 @@ namespace TalviNix
             MyWebSocket.ReportToolOptionDataValueChange("table", currentToolOption, "0");
         }
         /// <summary>
-        /// Row stepping on the 2010 preset grid, with (0,0) handled apart from the cycle.
+        /// Column stepping on the 2010 preset grid, with (0,0) handled apart from the cycle.
         /// </summary>
         public static void UpdateChildTableLayout2010(string currentToolOption, int ratchetDelta)
         {
@@ -341,7 +341,7 @@ namespace TalviNix
                 if (ratchetDelta > 0)
                 {
 
-                    // In the 2010 grid, (0,0) sits outside the row cycle. Forward enters it at
+                    // In the 2010 grid, (0,0) sits outside the column cycle. Forward enters it at
                     // (1,1) and backward at (1,0), and neither branch reaches the report at the
                     // end.
                     if (x == 0 && y == 0)
